@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Speech.Synthesis;
 using System.Windows.Forms;
 using WMPLib;
-using AxWMPLib;
 
 internal class ArgumentType
 {
@@ -215,7 +214,7 @@ internal class SimEventRequest
 
 	public static void clear() { idcounter = 0; }
 
-	public unsafe void Fire()
+	public unsafe void fire()
 	{
 		Console.WriteLine("Firing SimEvent " + SimEvent + " " + System.Convert.ToString(id));
 		// Only E_FAIL is reported, and any other failing result passes silently. Object 0 is the
@@ -229,7 +228,7 @@ internal class SimEventRequest
 	/// <summary>
 	/// ihandle must point to at least four bytes holding a float. isize is not used here.
 	/// </summary>
-	public unsafe void Fire(void* ihandle, byte isize)
+	public unsafe void fire(void* ihandle, byte isize)
 	{
 		float ivalue = *(float*)ihandle;
 		Console.WriteLine("Firing SimEvent " + SimEvent + " " + System.Convert.ToString(id) + " --> " + System.Convert.ToString(ivalue));
@@ -246,7 +245,7 @@ internal class SimEventRequest
 
 	}
 
-	public unsafe void Fire(float data)
+	public unsafe void fire(float data)
 	{
 		Console.WriteLine("Firing SimEvent " + SimEvent + " " + System.Convert.ToString(id) + " --> " + System.Convert.ToString(data));
 
@@ -543,7 +542,7 @@ internal class SimVarSet
 	/// <summary>
 	/// ihandle and isize go straight to SimConnect, so isize must match the data definition's size.
 	/// </summary>
-	public unsafe void Fire(void* ihandle, byte isize)
+	public unsafe void fire(void* ihandle, byte isize)
 	{
 		float ivalue = *(float*)ihandle;
 		Console.WriteLine("Firing SimVarSet " + SimVar + " " + System.Convert.ToString(DefinitionId) + " --> " + System.Convert.ToString(ivalue));
@@ -555,5 +554,10 @@ internal class SimVarSet
 		{
 			Console.WriteLine("SimVarSet FAILED at id: " + System.Convert.ToString(DefinitionId) + " -> " + SimVar);
 		}
+	}
+
+	public unsafe void fire(float data)
+	{
+		fire(&data, sizeof(float));
 	}
 }

@@ -511,7 +511,7 @@ namespace CppCLRWinformsProjekt
 		{
 			// VoiceNames must stay in the same order as comboBox2 items, because SelectedIndex is
 			// used to index it.
-			var templist = this.SimSpeak.get_voices();
+			var templist = SimSpeak.get_voices();
 			VoiceNames = templist;
 			Console.WriteLine("NumVoices " + templist.Count);
 
@@ -547,7 +547,7 @@ namespace CppCLRWinformsProjekt
 		private unsafe void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e)
 		{
 			ArgumentType2 args = (ArgumentType2)e.Argument;
-			this.SimRecSet[args.id].fire(args.handle, args.size);
+			this.SimRecSet[args.id].fire(args.handle, (byte)args.size);
 		}
 
 		private unsafe void backgroundWorker3_DoWork(object sender, DoWorkEventArgs e)
@@ -555,7 +555,7 @@ namespace CppCLRWinformsProjekt
 			ArgumentType2 args = (ArgumentType2)e.Argument;
 			// A null handle means the event takes no parameter, so it is fired with 0.
 			if (args.handle != null)
-				this.SimEvents[args.id].fire(args.handle, args.size);
+				this.SimEvents[args.id].fire(args.handle, (byte)args.size);
 			else
 			{
 				this.SimEvents[args.id].fire(0f);

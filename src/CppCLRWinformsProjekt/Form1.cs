@@ -279,7 +279,7 @@ namespace CppCLRWinformsProjekt {
 					 IntPtr ptrNativeString2 = Marshal.StringToHGlobalAnsi(SimRecs[i].SimUnit);     // .Net string to a 'C' style string
 					 IntPtr ptrNativeString = Marshal.StringToHGlobalAnsi(SimRecs[i].SimVar);     // .Net string to a 'C' style string
 
-					 Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)SimRecs[i].def_ID, (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT64, 0f, uint.MaxValue);
+					 Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)SimRecs[i].DefinitionId, (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT64, 0f, uint.MaxValue);
 					 Marshal.FreeHGlobal(ptrNativeString);
 					 Marshal.FreeHGlobal(ptrNativeString2);
 
@@ -321,19 +321,19 @@ namespace CppCLRWinformsProjekt {
 
 				 // -2147467259 is the HRESULT E_FAIL, which SimConnect returns when it rejects the
 				 // definition.
-				 if(Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].def_ID + 50), (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT32, 0f, uint.MaxValue) == -2147467259)
+				 if(Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].DefinitionId + 50), (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT32, 0f, uint.MaxValue) == -2147467259)
 				 {
 					 //SimConnect did not accept the id
 					 success = false;
 					 Console.WriteLine("SimVarSet FAILED a subscription");
 
-					 Console.WriteLine("FAILED at id: " + Convert.ToString(SimRecSet[i].def_ID) +" -> "+ SimRecSet[i].SimVar );
+					 Console.WriteLine("FAILED at id: " + Convert.ToString(SimRecSet[i].DefinitionId) +" -> "+ SimRecSet[i].SimVar );
 
 				 } else
 				 {
 					 Console.WriteLine("SimVarSet SUCCEEDED in subscription");
 
-					 Console.WriteLine("SUCCEEDED at id: " + Convert.ToString(SimRecSet[i].def_ID) + " -> " + SimRecSet[i].SimVar);
+					 Console.WriteLine("SUCCEEDED at id: " + Convert.ToString(SimRecSet[i].DefinitionId) + " -> " + SimRecSet[i].SimVar);
 				 }
 				 Marshal.FreeHGlobal(ptrNativeString);
 				 Marshal.FreeHGlobal(ptrNativeString2);

@@ -4,14 +4,14 @@ namespace cliext {
     /// conversion.
     /// </summary>
     internal class RadioValueMarshal {
-        public static CppCLRWinformsProjekt.SimRadio make_value(ref CppCLRWinformsProjekt.SimRadio _Val) {
+        public static SimRadio make_value(ref SimRadio _Val) {
             return _Val;
         }
 
         /// <summary>
         /// No cleanup is needed because make_value allocates nothing.
         /// </summary>
-        public static void unmake_value(ref CppCLRWinformsProjekt.SimRadio value) {
+        public static void unmake_value(ref SimRadio value) {
         }
 
         public RadioValueMarshal() {
