@@ -1,8 +1,10 @@
 // Stand-in for the simulator's SimConnect client library, which no machine here has. It keeps a
 // simulated aircraft for real: variable values by name (0 until set), the client's data
-// definitions and its mapped events. Results are HRESULTs: 0 for success, E_FAIL otherwise.
+// definitions, its mapped events and its data requests, which every dispatch answers with the
+// current values. Results are HRESULTs: 0 for success, E_FAIL otherwise.
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 internal enum SIMCONNECT_DATATYPE
 {
@@ -16,6 +18,40 @@ internal enum SIMCONNECT_PERIOD
 	SIMCONNECT_PERIOD_SIM_FRAME = 3
 }
 
+internal enum SIMCONNECT_RECV_ID
+{
+	SIMCONNECT_RECV_ID_OPEN = 2,
+	SIMCONNECT_RECV_ID_SIMOBJECT_DATA = 8
+}
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+internal struct SIMCONNECT_RECV
+{
+	public uint dwSize;
+	public uint dwVersion;
+	public uint dwID;
+}
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+internal unsafe struct SIMCONNECT_RECV_OPEN
+{
+	public SIMCONNECT_RECV header;
+	public fixed sbyte szApplicationName[256];
+	public uint dwApplicationVersionMajor, dwApplicationVersionMinor, dwApplicationBuildMajor, dwApplicationBuildMinor;
+	public uint dwSimConnectVersionMajor, dwSimConnectVersionMinor, dwSimConnectBuildMajor, dwSimConnectBuildMinor;
+	public uint dwReserved1, dwReserved2;
+}
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+internal struct SIMCONNECT_RECV_SIMOBJECT_DATA
+{
+	public SIMCONNECT_RECV header;
+	public uint dwRequestID, dwObjectID, dwDefineID, dwFlags, dwentrynumber, dwoutof, dwDefineCount;
+	public uint dwData; // the first of the datums, which follow one another
+}
+
+internal unsafe delegate void DispatchProc(SIMCONNECT_RECV* pData, uint cbData, void* pContext);
+
 internal static unsafe partial class Module1
 {
 	public const uint SIMCONNECT_OBJECT_ID_USER = 0;
@@ -27,6 +63,8 @@ internal static unsafe partial class Module1
 	private static readonly Dictionary<string, double> variables = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
 	private static readonly Dictionary<uint, List<KeyValuePair<string, SIMCONNECT_DATATYPE>>> definitions = new Dictionary<uint, List<KeyValuePair<string, SIMCONNECT_DATATYPE>>>();
 	private static readonly Dictionary<uint, string> events = new Dictionary<uint, string>();
+	private static readonly Dictionary<uint, uint> requests = new Dictionary<uint, uint>(); // request id: definition id
+	private static bool openMessageQueued;
 
 	private static bool Connected(IntPtr hSimConnect)
 	{
@@ -41,6 +79,7 @@ internal static unsafe partial class Module1
 	public static int SimConnect_Open(out IntPtr phSimConnect, string szName, IntPtr hWnd, uint UserEventWin32, IntPtr hEventHandle, uint ConfigIndex)
 	{
 		open = true;
+		openMessageQueued = true;
 		phSimConnect = connection;
 		return S_OK;
 	}
@@ -51,6 +90,7 @@ internal static unsafe partial class Module1
 		open = false;
 		definitions.Clear();
 		events.Clear();
+		requests.Clear();
 		return S_OK;
 	}
 
@@ -110,6 +150,57 @@ internal static unsafe partial class Module1
 	public static int SimConnect_RequestDataOnSimObject(IntPtr hSimConnect, uint RequestID, uint DefineID, uint ObjectID, SIMCONNECT_PERIOD Period, uint Flags, uint origin, uint interval, uint limit)
 	{
 		if (!Connected(hSimConnect)) return E_FAIL;
+		if (Period == SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_NEVER)
+			requests.Remove(RequestID);
+		else
+			requests[RequestID] = DefineID;
+		return S_OK;
+	}
+
+	/// <summary>
+	/// Hands pfcnDispatch the queued open message, then for each data request the current values
+	/// of its definition's datums.
+	/// </summary>
+	public static int SimConnect_CallDispatch(IntPtr hSimConnect, DispatchProc pfcnDispatch, void* pContext)
+	{
+		if (!Connected(hSimConnect)) return E_FAIL;
+		if (openMessageQueued)
+		{
+			openMessageQueued = false;
+			SIMCONNECT_RECV_OPEN message = new SIMCONNECT_RECV_OPEN();
+			message.header.dwSize = (uint)sizeof(SIMCONNECT_RECV_OPEN);
+			message.header.dwID = (uint)SIMCONNECT_RECV_ID.SIMCONNECT_RECV_ID_OPEN;
+			byte[] name = System.Text.Encoding.ASCII.GetBytes("SimConnect stand-in");
+			for (int i = 0; i < name.Length; i++) message.szApplicationName[i] = (sbyte)name[i];
+			pfcnDispatch(&message.header, message.header.dwSize, pContext);
+		}
+		foreach (KeyValuePair<uint, uint> request in new List<KeyValuePair<uint, uint>>(requests))
+		{
+			List<KeyValuePair<string, SIMCONNECT_DATATYPE>> definition;
+			if (!definitions.TryGetValue(request.Value, out definition)) continue;
+			int size = sizeof(SIMCONNECT_RECV_SIMOBJECT_DATA) - sizeof(uint);
+			foreach (var datum in definition) size += Size(datum.Value);
+			byte[] buffer = new byte[size];
+			fixed (byte* b = buffer)
+			{
+				SIMCONNECT_RECV_SIMOBJECT_DATA* message = (SIMCONNECT_RECV_SIMOBJECT_DATA*)b;
+				message->header.dwSize = (uint)size;
+				message->header.dwID = (uint)SIMCONNECT_RECV_ID.SIMCONNECT_RECV_ID_SIMOBJECT_DATA;
+				message->dwRequestID = request.Key;
+				message->dwDefineID = request.Value;
+				message->dwDefineCount = (uint)definition.Count;
+				byte* p = (byte*)&message->dwData;
+				foreach (var datum in definition)
+				{
+					double value;
+					variables.TryGetValue(datum.Key, out value);
+					if (datum.Value == SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT32) *(float*)p = (float)value;
+					else *(double*)p = value;
+					p += Size(datum.Value);
+				}
+				pfcnDispatch(&message->header, (uint)size, pContext);
+			}
+		}
 		return S_OK;
 	}
 }

@@ -7,6 +7,10 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using CppCLRWinformsProjekt;
+using Xunit;
+
+// One form at a time: Mono's Windows Forms and the console capture are shared by the whole process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// Starts the program as Program.Main does, on its own STA thread, runs a script on the form once
@@ -32,20 +36,25 @@ static class FormDriver
 		Environment.CurrentDirectory = root;
 		Thread thread = new Thread(() =>
 		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-			bool started = false;
-			timer.Tick += (s, e) =>
+			// Mono does not tick a timer again while its handler runs, so dialogs get their own.
+			System.Windows.Forms.Timer dialogs = new System.Windows.Forms.Timer { Interval = 100 };
+			dialogs.Tick += (s, e) =>
 			{
 				foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
 					AnswerDialog(dialog);
+			};
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
 				Form1 form = Application.OpenForms.OfType<Form1>().FirstOrDefault();
-				if (form == null || started) return;
-				started = true;
+				if (form == null) return;
+				timer.Dispose();
 				try { script(form); }
 				catch (Exception ex) { failure = ex; }
-				timer.Dispose();
+				dialogs.Dispose();
 				form.Close();
 			};
+			dialogs.Start();
 			timer.Start();
 			Console.SetOut(output);
 			Program.Main();
@@ -104,6 +113,17 @@ static class FormDriver
 		view.CurrentCell = view.Rows[row].Cells[column];
 		typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
 			.Invoke(view, new object[] { new DataGridViewCellEventArgs(view.Columns[column].Index, row) });
+	}
+
+	/// <summary>Lets the form's timers run until condition holds, ten seconds at the most.</summary>
+	public static void WaitFor(Func<bool> condition)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (!condition() && DateTime.Now < end)
+		{
+			Application.DoEvents();
+			Thread.Sleep(20);
+		}
 	}
 
 	/// <summary>Writes lines to a new temporary file and returns its path.</summary>

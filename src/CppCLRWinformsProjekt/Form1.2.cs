@@ -357,7 +357,7 @@ namespace CppCLRWinformsProjekt
 				{
 					//create a row
 					dataTable16.NewRow();
-					object[] row = { SimRecSet[n].id, SimRecSet[n].SimVar, 0, 0 };
+					object[] row = { n, SimRecSet[n].SimVar, 0, 0 };
 					this.dataTable16.Rows.Add(row);
 				}
 			}

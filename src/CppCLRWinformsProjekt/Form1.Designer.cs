@@ -16,7 +16,7 @@ namespace CppCLRWinformsProjekt
 		private Label label5, label6;
 		private OpenFileDialog openFileDialog1, openFileDialog2, openFileDialog3;
 		private FolderBrowserDialog folderBrowserDialog1;
-		private Timer timer1, timer3;
+		private Timer timer1, timer2, timer3;
 		private BackgroundWorker backgroundWorker1, backgroundWorker2, backgroundWorker3, backgroundWorker4;
 		private DataTable dataTable1, dataTable2, dataTable3, dataTable4, dataTable5, dataTable6, dataTable7, dataTable8, dataTable9, dataTable10,
 			dataTable11, dataTable12, dataTable13, dataTable14, dataTable15, dataTable16, dataTable17, dataTable18, dataTable19;
@@ -49,6 +49,32 @@ namespace CppCLRWinformsProjekt
 			if (components != null)
 				components.Dispose();
 			Module1.SimConnect_Close(Module1.hSimConnect);
+		}
+
+		private unsafe void timer2_Tick(object sender, EventArgs e)
+		{
+			Module1.SimConnect_CallDispatch(Module1.hSimConnect, MyDispatchProc, null);
+		}
+
+		/// <summary>
+		/// Takes what the simulator sends: its name once the connection is open, and the values of
+		/// read request 0 (made by resubGet), the k-th double for the k-th active entry.
+		/// </summary>
+		private unsafe void MyDispatchProc(SIMCONNECT_RECV* pData, uint cbData, void* pContext)
+		{
+			switch ((SIMCONNECT_RECV_ID)pData->dwID)
+			{
+				case SIMCONNECT_RECV_ID.SIMCONNECT_RECV_ID_OPEN:
+					UpdateTextBox(new string(((SIMCONNECT_RECV_OPEN*)pData)->szApplicationName));
+					break;
+				case SIMCONNECT_RECV_ID.SIMCONNECT_RECV_ID_SIMOBJECT_DATA:
+					SIMCONNECT_RECV_SIMOBJECT_DATA* pObjData = (SIMCONNECT_RECV_SIMOBJECT_DATA*)pData;
+					double* values = (double*)&pObjData->dwData;
+					if (pObjData->dwRequestID == 0)
+						for (int k = 0; k < pObjData->dwDefineCount && k < SimConnectVars.dvalue.Length; k++)
+							SimConnectVars.dvalue[k] = values[k];
+					break;
+			}
 		}
 
 		private void InitializeComponent()
@@ -89,7 +115,7 @@ namespace CppCLRWinformsProjekt
 			{
 				table = NewTable(typeof(int), typeof(string), typeof(bool), typeof(double));
 				return Grid(page, table, click, Column(new DataGridViewTextBoxColumn(), id, "ID", 0), Column(new DataGridViewTextBoxColumn(), null, "SimVar", 1),
-					Column(new DataGridViewCheckBoxColumn(), active, "Active", 2, false), Column(new DataGridViewTextBoxColumn(), value, "Value", 3));
+					Column(new DataGridViewCheckBoxColumn(), active, "Active", 2), Column(new DataGridViewTextBoxColumn(), value, "Value", 3));
 			}
 			// The other grids show rows { index, name } or { index, name, parameter, 0 } and a button.
 			DataGridView ButtonGrid(string page, out DataTable table, DataGridViewCellEventHandler click, string id, string header, string button, string text, string param = null)
@@ -158,6 +184,8 @@ namespace CppCLRWinformsProjekt
 			folderBrowserDialog1.HelpRequest += folderBrowserDialog1_HelpRequest;
 			timer1 = new Timer(components) { Interval = 500 };
 			timer1.Tick += timer1_Tick_1;
+			timer2 = new Timer(components) { Interval = 100, Enabled = true };
+			timer2.Tick += timer2_Tick;
 			timer3 = new Timer(components) { Interval = 5000 };
 			timer3.Tick += timer3_Tick;
 			backgroundWorker1 = new BackgroundWorker();
@@ -171,7 +199,7 @@ namespace CppCLRWinformsProjekt
 
 			Controls.Add(tabs);
 			Controls.Add(bar);
-			ClientSize = new System.Drawing.Size(1000, 600);
+			ClientSize = new System.Drawing.Size(1100, 600);
 			Text = "Flight simulator companion";
 			Load += Form1_Load;
 			FormClosing += Form1_FormClosing;

@@ -288,9 +288,9 @@ namespace CppCLRWinformsProjekt {
 			 }
 
 
-			 // One request with ID 1 on the user object (object 0) covers definition 0 and updates
-			 // every simulation frame. A nonzero result from SimConnect makes the whole method
-			 // report 0.
+			 // One request with ID 0 on the user object (object 0) covers definition 0 and updates
+			 // every simulation frame; flag 1 asks only for changed data. A nonzero result from
+			 // SimConnect makes the whole method report 0.
 			 return Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, 0u, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_SIM_FRAME, 1u, 0u, 0u, 0u) == 0 ? (short)datasetcount : (short)0;
 		 }
 
@@ -343,9 +343,9 @@ namespace CppCLRWinformsProjekt {
 		 }
 
 		 /// <summary>
-		 /// Clears definitions 50 up to 50 + size - 1, mirroring the offset used in resubSet. It
-		 /// has to run before SimRecSet is emptied, because the size it reads decides which IDs get
-		 /// cleared.
+		 /// Clears the definitions that resubSet registered, DefinitionId + 50 for each entry. It
+		 /// has to run before SimRecSet is emptied, because the entries it reads decide which IDs
+		 /// get cleared.
 		 /// </summary>
 		 private unsafe void clearsubSet()
 		 {
@@ -355,7 +355,7 @@ namespace CppCLRWinformsProjekt {
 			 if(siz != 0) for (i = 0; i < SimRecSet._Mysize; i++)
 				 {
 
-				Module1.SimConnect_ClearDataDefinition(Module1.hSimConnect, (uint)(i + 50));
+				Module1.SimConnect_ClearDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].DefinitionId + 50));
 				 }
 		 }
 		 /// <summary>
