@@ -279,21 +279,14 @@ internal class SimEventRequest
 
 		Console.WriteLine("idec " + System.Convert.ToString(idec));
 
-		// The fraction is the two digits after the point, truncated. A fraction below 10 scales
-		// the integer part by 10 rather than 100 before it is added.
+		// The fraction is the two digits after the point, rounded, and it is added to the
+		// integer part times 100.
 		tint = (int)(longval * 100);
-		fraction = (ushort)((uint)((idec * 100.0) - tint));
+		fraction = (ushort)Math.Round((idec * 100.0) - tint);
 
 		if (fraction != 0)
 		{
-			if (fraction < 10)
-			{
-				longval = longval * 10;
-			}
-			else
-			{
-				longval = (uint)tint;
-			}
+			longval = (uint)tint;
 
 			longval = longval + fraction;
 		}

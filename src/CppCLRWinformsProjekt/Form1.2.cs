@@ -149,7 +149,7 @@ namespace CppCLRWinformsProjekt
 						// first match, not a line number.
 						int x = Params.IndexOf(success[1], 0, Params.Length, StringComparison.OrdinalIgnoreCase); //look for the string
 						//strings start at 0. We need to get rid of 0 position since used otherwise.
-						if (x != -1) x += 1;
+						x += 1;
 
 						// A match at offset 0 becomes 1, so x is 0 only when the parameter was not
 						// found, and x == 0 rejects the line.

@@ -199,7 +199,7 @@ namespace CppCLRWinformsProjekt
 
 			Controls.Add(tabs);
 			Controls.Add(bar);
-			ClientSize = new System.Drawing.Size(1100, 600);
+			ClientSize = new System.Drawing.Size(1200, 600);
 			Text = "Flight simulator companion";
 			Load += Form1_Load;
 			FormClosing += Form1_FormClosing;
