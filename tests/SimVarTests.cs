@@ -20,6 +20,15 @@ public class SimVarTests
 		FormDriver.Click(form, "button4");
 	}
 
+	/// <summary>Loads the file, ticks LIGHT LANDING and FUEL TOTAL QUANTITY, and subscribes.</summary>
+	private static void LoadAndSubscribeTwo(Form1 form)
+	{
+		Load(form, file);
+		FormDriver.ClickCell(form, "dataGridView1", 0, "column3DataGridViewCheckBoxColumn");
+		FormDriver.ClickCell(form, "dataGridView17", 0, "dataGridViewCheckBoxColumn12");
+		FormDriver.Click(form, "button3");
+	}
+
 	private static object Cell(Form1 form, string grid, int row, string column)
 	{
 		return FormDriver.Get<DataGridView>(form, grid).Rows[row].Cells[column].Value;
@@ -70,10 +79,7 @@ public class SimVarTests
 	{
 		FormDriver.Run(form =>
 		{
-			Load(form, file);
-			FormDriver.ClickCell(form, "dataGridView1", 0, "column3DataGridViewCheckBoxColumn");
-			FormDriver.ClickCell(form, "dataGridView17", 0, "dataGridViewCheckBoxColumn12");
-			FormDriver.Click(form, "button3");
+			LoadAndSubscribeTwo(form);
 			Assert.Equal("SUBSCRIBED", FormDriver.Get<TextBox>(form, "textBox3").Text);
 			Assert.Equal("2/5", FormDriver.Get<TextBox>(form, "textBox1").Text);
 		});
@@ -84,10 +90,7 @@ public class SimVarTests
 	{
 		FormDriver.Run(form =>
 		{
-			Load(form, file);
-			FormDriver.ClickCell(form, "dataGridView1", 0, "column3DataGridViewCheckBoxColumn");
-			FormDriver.ClickCell(form, "dataGridView17", 0, "dataGridViewCheckBoxColumn12");
-			FormDriver.Click(form, "button3");
+			LoadAndSubscribeTwo(form);
 			FormDriver.Click(form, "button2");
 			DataGridView settable = FormDriver.Get<DataGridView>(form, "dataGridView20");
 
