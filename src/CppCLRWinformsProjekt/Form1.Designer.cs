@@ -81,7 +81,7 @@ namespace CppCLRWinformsProjekt
 		{
 			components = new Container();
 			FlowLayoutPanel bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
-			TabControl tabs = new TabControl { Dock = DockStyle.Fill, Multiline = true };
+			TabControl tabs = new TabControl { Dock = DockStyle.Fill };
 			T Add<T>(T control) where T : Control { bar.Controls.Add(control); return control; }
 			Button NewButton(string text, EventHandler click) { Button b = Add(new Button { Text = text, AutoSize = true }); b.Click += click; return b; }
 			TextBox NewTextBox() { return Add(new TextBox { Width = 90 }); }
@@ -172,7 +172,7 @@ namespace CppCLRWinformsProjekt
 			dataGridView12 = ButtonGrid("Instruments events", out dataTable12, dataGridView12_CellContentClick, "dataGridViewTextBoxColumn15", "SimEvent", "dataGridViewButtonColumn4", "Fire");
 			dataGridView13 = ButtonGrid("Fuel events", out dataTable13, dataGridView13_CellContentClick, "dataGridViewTextBoxColumn17", "SimEvent", "dataGridViewButtonColumn5", "Fire");
 			dataGridView15 = ButtonGrid("Misc events", out dataTable14, dataGridView15_CellContentClick, "dataGridViewTextBoxColumn21", "SimEvent", "dataGridViewButtonColumn6", "Fire");
-			dataGridView21 = ButtonGrid("Events with a parameter", out dataTable17, dataGridView21_CellContentClick, "dataGridViewTextBoxColumn37", "SimEvent", "SimEventSetFire", "Fire", "SimeventSetParam");
+			dataGridView21 = ButtonGrid("Param events", out dataTable17, dataGridView21_CellContentClick, "dataGridViewTextBoxColumn37", "SimEvent", "SimEventSetFire", "Fire", "SimeventSetParam");
 			dataGridView19 = ButtonGrid("Speech", out dataTable15, dataGridView19_CellContentClick, "dataGridViewTextBoxColumn33", "Speech", "dataGridViewButtonColumn7", "Speak");
 			dataGridView22 = ButtonGrid("Sounds", out dataTable18, dataGridView22_CellContentClick, "dataGridViewTextBoxColumn39", "Sound", "dataGridViewButtonColumn8", "Play");
 			dataGridView23 = ButtonGrid("Radio", out dataTable19, dataGridView23_CellContentClick, "dataGridViewTextBoxColumn41", "Station", "dataGridViewButtonColumn9", "Play");
