@@ -73,6 +73,7 @@ public class MediaTests
 			ComboBox voices = FormDriver.Get<ComboBox>(form, "comboBox2");
 			Assert.Equal(3, voices.Items.Count);
 			Assert.Equal(voices.Items[0], voices.Text);
+			voices.SelectedIndex = -1;
 			voices.SelectedIndex = 1;
 			FormDriver.Answer(FormDriver.File("Gear down"));
 			FormDriver.Click(form, "button7");

@@ -570,8 +570,8 @@ namespace CppCLRWinformsProjekt
 
 		private void comboBox2_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			// Clearing the combo box in list_voices can raise this with SelectedIndex -1, which
-			// would index out of range.
+			// A cleared selection raises this with SelectedIndex -1, and no voice is changed then.
+			if (comboBox2.SelectedIndex < 0) return;
 			SimSpeak.change_voice(VoiceNames[comboBox2.SelectedIndex].VoiceInfo.Name);
 			Console.WriteLine("CHANGING VOICE");
 		}
