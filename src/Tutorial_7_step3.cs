@@ -171,6 +171,7 @@ internal class SimEventRequest
 		IntPtr TempStrPtr = Marshal.StringToHGlobalAnsi(SimEvent);
 		// The mapping happens at construction, so hSimConnect must already be open.
 		Module1.SimConnect_MapClientEventToSimEvent(Module1.hSimConnect, (uint)EventId, (sbyte*)TempStrPtr.ToPointer());
+		Marshal.FreeHGlobal(TempStrPtr);
 
 		//Advance id
 		idcounter++;
@@ -194,6 +195,7 @@ internal class SimEventRequest
 		// Map Event
 		IntPtr TempStrPtr = Marshal.StringToHGlobalAnsi(SimEvent);
 		Module1.SimConnect_MapClientEventToSimEvent(Module1.hSimConnect, (uint)EventId, (sbyte*)TempStrPtr.ToPointer());
+		Marshal.FreeHGlobal(TempStrPtr);
 
 		//Advance id
 		idcounter++;

@@ -133,8 +133,9 @@ namespace CppCLRWinformsProjekt
 						char[] chars = { ':' };
 						string[] tokens = success[0].Split(chars);
 						// This is a case-insensitive substring search over the whole category
-						// file, so a short name can match inside a longer event name.
-						if (search[n].IndexOf(tokens[0], 0, search[n].Length, StringComparison.OrdinalIgnoreCase) >= 0)
+						// file, so a short name can match inside a longer event name. An empty
+						// name would match anywhere, so it matches nothing.
+						if (tokens[0].Length > 0 && search[n].IndexOf(tokens[0], 0, search[n].Length, StringComparison.OrdinalIgnoreCase) >= 0)
 						{
 							found = true;
 							j = n;

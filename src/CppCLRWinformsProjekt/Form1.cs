@@ -463,6 +463,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Lights.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
 						search_text_Lights = search_text_Lights + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 				string search_text_Aircraft = "";
@@ -471,6 +472,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Aircraft.var"), FileMode.Open, FileAccess.Read),
 					System.Text.Encoding.UTF8);
 						search_text_Aircraft = search_text_Aircraft + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 				string search_text_Autopilot = "";
@@ -479,6 +481,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Autopilot.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
 					search_text_Autopilot = search_text_Autopilot + SRDT.ReadToEnd();
+					SRDT.Close();
 				}
 
 				string search_text_Avionics = "";
@@ -487,6 +490,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Avionics.var"), FileMode.Open, FileAccess.Read),
 					System.Text.Encoding.UTF8);
 					search_text_Avionics = search_text_Avionics + SRDT.ReadToEnd();
+					SRDT.Close();
 				}
 
 				string search_text_Instruments = "";
@@ -495,6 +499,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Instruments.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
 						search_text_Instruments = search_text_Instruments + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 				string search_text_Fuel = "";
@@ -503,6 +508,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Fuel.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
 						search_text_Fuel = search_text_Fuel + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 				string search_text_Misc = "";
@@ -511,6 +517,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Misc.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
 						search_text_Misc = search_text_Misc + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 				//set allowable units
@@ -519,6 +526,7 @@ namespace CppCLRWinformsProjekt {
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/VariableUnits"),
 					FileMode.Open,FileAccess.Read), System.Text.Encoding.UTF8);
 						search_text_Units = search_text_Units + SRDT.ReadToEnd();
+						SRDT.Close();
 				}
 
 
@@ -584,6 +592,8 @@ namespace CppCLRWinformsProjekt {
 								else
 								{
 									MessageBox.Show("Wrong SimVar: Line ?" + i, "Error in SimVars file");
+									// A line that is not read is not set either.
+									continue;
 
 								}
 								if (splitted.Length == 3)
