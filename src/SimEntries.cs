@@ -219,9 +219,9 @@ internal class SimEventRequest
 	public unsafe void fire()
 	{
 		Console.WriteLine("Firing SimEvent " + SimEvent + " " + System.Convert.ToString(id));
-		// Only E_FAIL is reported, and any other failing result passes silently. Object 0 is the
-		// user aircraft, and flag 16 makes the group argument 1 a priority.
-		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, 0, (uint)EventId, (uint)(0), 1, 16) == -2147467259)
+		// Only E_FAIL is reported, and any other failing result passes silently. Flag 16 makes the
+		// group argument 1 a priority.
+		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, Module1.SIMCONNECT_OBJECT_ID_USER, (uint)EventId, 0, 1, 16) == Module1.E_FAIL)
 		{
 			Console.WriteLine("SimEvent FAILED at id: " + System.Convert.ToString(id) + " -> " + SimEvent);
 		}
@@ -240,7 +240,7 @@ internal class SimEventRequest
 		if (param_type == 1) ivalue = dec2bcd(ivalue);
 		Console.WriteLine("After -> " + System.Convert.ToString(ivalue));
 
-		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, 0, (uint)EventId, (uint)ivalue, 1, 16) == -2147467259)
+		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, Module1.SIMCONNECT_OBJECT_ID_USER, (uint)EventId, (uint)ivalue, 1, 16) == Module1.E_FAIL)
 		{
 			Console.WriteLine("SimEvent FAILED at id: " + System.Convert.ToString(id) + " -> " + SimEvent);
 		}
@@ -253,7 +253,7 @@ internal class SimEventRequest
 
 		if (param_type == 1) data = dec2bcd(data);
 
-		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, 0, (uint)EventId, (uint)data, 1, 16) == -2147467259)
+		if (Module1.SimConnect_TransmitClientEvent(Module1.hSimConnect, Module1.SIMCONNECT_OBJECT_ID_USER, (uint)EventId, (uint)data, 1, 16) == Module1.E_FAIL)
 		{
 			Console.WriteLine("SimEvent FAILED at id: " + System.Convert.ToString(id) + " -> " + SimEvent);
 		}
@@ -545,7 +545,7 @@ internal class SimVarSet
 		// The definition sent is DefinitionId + 50, so it must have been registered under that
 		// offset id.
 		if (Module1.SimConnect_SetDataOnSimObject(Module1.hSimConnect, (uint)(DefinitionId + 50),
-					Module1.SIMCONNECT_OBJECT_ID_USER, 0, 0, isize, ihandle) == -2147467259)
+					Module1.SIMCONNECT_OBJECT_ID_USER, 0, 0, isize, ihandle) == Module1.E_FAIL)
 		{
 			Console.WriteLine("SimVarSet FAILED at id: " + System.Convert.ToString(DefinitionId) + " -> " + SimVar);
 		}

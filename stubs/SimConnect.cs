@@ -55,8 +55,8 @@ internal unsafe delegate void DispatchProc(SIMCONNECT_RECV* pData, uint cbData, 
 internal static unsafe partial class Module1
 {
 	public const uint SIMCONNECT_OBJECT_ID_USER = 0;
-	private const int S_OK = 0;
-	private const int E_FAIL = -2147467259;
+	public const int S_OK = 0;
+	public const int E_FAIL = -2147467259;
 
 	private static readonly IntPtr connection = new IntPtr(1);
 	private static bool open;

@@ -41,7 +41,7 @@ namespace CppCLRWinformsProjekt
 		public Form1()
 		{
 			InitializeComponent();
-			connected = Module1.SimConnect_Open(out Module1.hSimConnect, "CppCLRWinformsProjekt", IntPtr.Zero, 0, IntPtr.Zero, 0) == 0;
+			connected = Module1.SimConnect_Open(out Module1.hSimConnect, "CppCLRWinformsProjekt", IntPtr.Zero, 0, IntPtr.Zero, 0) == Module1.S_OK;
 		}
 
 		private void ReleaseResources()

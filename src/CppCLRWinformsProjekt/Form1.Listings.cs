@@ -126,9 +126,7 @@ namespace CppCLRWinformsProjekt
 
 					bool found = false;
 					int j = 0; //index where match is found
-					// Seven matches the length of the search array; adding a category file means
-					// changing both.
-					for (int n = 0; n < 7; n++)
+					for (int n = 0; n < search.Length; n++)
 					{
 						char[] chars = { ':' };
 						string[] tokens = success[0].Split(chars);

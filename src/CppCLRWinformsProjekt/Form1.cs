@@ -288,10 +288,10 @@ namespace CppCLRWinformsProjekt {
 			 }
 
 
-			 // One request with ID 0 on the user object (object 0) covers definition 0 and updates
-			 // every simulation frame; flag 1 asks only for changed data. A nonzero result from
+			 // One request with ID 0 on the user object covers definition 0 and updates
+			 // every simulation frame; flag 1 asks only for changed data. A failing result from
 			 // SimConnect makes the whole method report 0.
-			 return Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, 0u, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_SIM_FRAME, 1u, 0u, 0u, 0u) == 0 ? (short)datasetcount : (short)0;
+			 return Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, Module1.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_SIM_FRAME, 1u, 0u, 0u, 0u) == Module1.S_OK ? (short)datasetcount : (short)0;
 		 }
 
 		 /// <summary>
@@ -300,7 +300,7 @@ namespace CppCLRWinformsProjekt {
 		 /// </summary>
 		 private unsafe void clearsubGet()
 		 {
-			 Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, 0u, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_NEVER, 1u, 0u, 0u, 0u);
+			 Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, Module1.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_NEVER, 1u, 0u, 0u, 0u);
 			 Module1.SimConnect_ClearDataDefinition(Module1.hSimConnect, 0u);
 		 }
 
@@ -319,9 +319,8 @@ namespace CppCLRWinformsProjekt {
 				 IntPtr ptrNativeString2 = Marshal.StringToHGlobalAnsi(SimRecSet[i].SimUnit);     // .Net string to a 'C' style string
 				 IntPtr ptrNativeString = Marshal.StringToHGlobalAnsi(SimRecSet[i].SimVar);     // .Net string to a 'C' style string
 
-				 // -2147467259 is the HRESULT E_FAIL, which SimConnect returns when it rejects the
-				 // definition.
-				 if(Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].DefinitionId + 50), (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT32, 0f, uint.MaxValue) == -2147467259)
+				 // SimConnect returns E_FAIL when it rejects the definition.
+				 if(Module1.SimConnect_AddToDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].DefinitionId + 50), (sbyte*)ptrNativeString.ToPointer(), (sbyte*)ptrNativeString2.ToPointer(), SIMCONNECT_DATATYPE.SIMCONNECT_DATATYPE_FLOAT32, 0f, uint.MaxValue) == Module1.E_FAIL)
 				 {
 					 //SimConnect did not accept the id
 					 success = false;
@@ -551,7 +550,7 @@ namespace CppCLRWinformsProjekt {
 							int j ;
 							int SIMSTATE = -1;
 
-							for (j = 0; j < 7; j ++)
+							for (j = 0; j < All_These_Vars.Length; j ++)
 							{
 								// Only the part before the first ':' is looked up, and the lookup
 								// is a case-insensitive substring search over the whole category
