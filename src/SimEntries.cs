@@ -266,14 +266,13 @@ internal class SimEventRequest
 	/// </summary>
 	public int dec2bcd(float idec)
 	{
-		uint integer;
-		int integer2; 
+		uint quotient;
+		int shift; 
 		ushort fraction;
 		uint longval;
 		ushort num;
 		uint bcd;
-		int ivalue;
-		int tint;
+		int hundreds;
 
 		Console.WriteLine("idec " + System.Convert.ToString(idec));
 
@@ -283,18 +282,18 @@ internal class SimEventRequest
 
 		// The fraction is the two digits after the point, rounded, and it is added to the
 		// integer part times 100.
-		tint = (int)(longval * 100);
-		fraction = (ushort)Math.Round((idec * 100.0) - tint);
+		hundreds = (int)(longval * 100);
+		fraction = (ushort)Math.Round((idec * 100.0) - hundreds);
 
 		if (fraction != 0)
 		{
-			longval = (uint)tint;
+			longval = (uint)hundreds;
 
 			longval = longval + fraction;
 		}
 
 		bcd = 0;
-		integer2 = 0;
+		shift = 0;
 
 		// Only the low 16 bits are kept, so digit strings above 65535 wrap before encoding.
 		num = (ushort)longval;
@@ -303,15 +302,14 @@ internal class SimEventRequest
 		{
 			do
 			{
-				integer = num / (uint)10;
-				bcd = bcd + (uint)((num - (integer * 10)) << integer2);
-				num = (ushort)integer;
-				integer2 += 4;
+				quotient = num / 10u;
+				bcd = bcd + (uint)((num - (quotient * 10)) << shift);
+				num = (ushort)quotient;
+				shift += 4;
 			} while (num > 0);
 		}
 
-		ivalue = (int)bcd; 
-		return ivalue;
+		return (int)bcd;
 	}
 }
 
@@ -339,15 +337,11 @@ internal class SimSound
 		id = idcounter;
 		idcounter++;
 
-		String opfilename;
-		char[] buf = new char[1];
-		buf[0] = '\\';
 		String[] temparray;
 		// filename is the text after the last backslash, or the whole path if there is none.
-		temparray = filepath.Split(buf);
-		opfilename = temparray[temparray.Length - 1];
-		filename = opfilename;
-		Console.WriteLine("Registering SimSound " + System.Convert.ToString(id) + " --> " + opfilename);
+		temparray = filepath.Split('\\');
+		filename = temparray[temparray.Length - 1];
+		Console.WriteLine("Registering SimSound " + System.Convert.ToString(id) + " --> " + filename);
 	}
 
 	public static void clear() { idcounter = 0; } // reset id generator

@@ -34,35 +34,35 @@ namespace CppCLRWinformsProjekt
 					{
 						try
 						{
-							((IDisposable)SimRadioStations).Dispose();
+							SimRadioStations.Dispose();
 						}
 						finally
 						{
 							try
 							{
-								((IDisposable)SimSoundFiles).Dispose();
+								SimSoundFiles.Dispose();
 							}
 							finally
 							{
 								try
 								{
-									((IDisposable)SimEvents).Dispose();
+									SimEvents.Dispose();
 								}
 								finally
 								{
 									try
 									{
-										((IDisposable)SimVoice).Dispose();
+										SimVoice.Dispose();
 									}
 									finally
 									{
 										try
 										{
-											((IDisposable)SimRecSet).Dispose();
+											SimRecSet.Dispose();
 										}
 										finally
 										{
-											((IDisposable)SimRecs).Dispose();
+											SimRecs.Dispose();
 										}
 									}
 								}
@@ -195,8 +195,7 @@ namespace CppCLRWinformsProjekt
 				// final vector positions.
 				load_SimEvents();
 
-				int num_simevents = SimEvents._Mysize;
-				Console.WriteLine("Simevents size " + Convert.ToString(num_simevents));
+				Console.WriteLine("Simevents size " + Convert.ToString(SimEvents._Mysize));
 			}//endopenFileDialog
 			// This also runs when the dialog is cancelled and then shows the count left over from
 			// the previous load.
@@ -417,14 +416,12 @@ namespace CppCLRWinformsProjekt
 			//SimRecs
 			if (connected)
 			{
-				Color c = Color.Green;
-				textBox2.ForeColor = c;
+				textBox2.ForeColor = Color.Green;
 				textBox2.Text = "Connected";
 			}
 			else
 			{
-				Color c = Color.Red;
-				textBox2.ForeColor = c;
+				textBox2.ForeColor = Color.Red;
 				textBox2.Text = "OFFLINE";
 			}
 
@@ -487,8 +484,7 @@ namespace CppCLRWinformsProjekt
 			comboBox1.Items.Clear(); //cleanup prior run
 
 			//This holds for single comports aswell. the below while will just execute once
-			int num_comports = ComPortNames.Length;
-			if (num_comports > 0)
+			if (ComPortNames.Length > 0)
 			{
 				for (int n = 0; n < ComPortNames.Length; n++)
 				{
@@ -510,9 +506,8 @@ namespace CppCLRWinformsProjekt
 		{
 			// VoiceNames must stay in the same order as comboBox2 items, because SelectedIndex is
 			// used to index it.
-			var templist = SimSpeak.get_voices();
-			VoiceNames = templist;
-			Console.WriteLine("NumVoices " + templist.Count);
+			VoiceNames = SimSpeak.get_voices();
+			Console.WriteLine("NumVoices " + VoiceNames.Count);
 
 			comboBox2.Items.Clear();
 			if (VoiceNames.Count > 0)

@@ -28,22 +28,18 @@ namespace CppCLRWinformsProjekt {
 		 private void Form1_Load(object sender, EventArgs e) {
 			 if (connected)
 			 {
-				 System.Drawing.Color MyRGBColor = System.Drawing.Color.Green;
-				 textBox2.ForeColor = MyRGBColor;
+				 textBox2.ForeColor = System.Drawing.Color.Green;
 				 textBox2.Text = "CONNECTED";
 
 			 }
 			 else
 			 {
-				 System.Drawing.Color MyRGBColor = System.Drawing.Color.Red;
-				 textBox2.ForeColor = MyRGBColor;
+				 textBox2.ForeColor = System.Drawing.Color.Red;
 				 textBox2.Text = "OFFLINE";
 			 }
-			 System.Drawing.Color MyRGBColor2 = System.Drawing.Color.Red;
-			 textBox3.ForeColor = MyRGBColor2;
+			 textBox3.ForeColor = System.Drawing.Color.Red;
 			 textBox3.Text = "IDLE";
-			 System.Drawing.Color MyRGBColor3 = System.Drawing.Color.Blue;
-			 textBox9.ForeColor = MyRGBColor3;
+			 textBox9.ForeColor = System.Drawing.Color.Blue;
 			 textBox9.Text = "0.81";
 
 			 // timer1 stays off until button2 is pressed. timer3 starts running at once.
@@ -289,7 +285,7 @@ namespace CppCLRWinformsProjekt {
 
 
 			 // One request with ID 0 on the user object covers definition 0 and updates
-			 // every simulation frame; flag 1 asks only for changed data. A failing result from
+			 // every simulation frame; flag 1 asks only for changed data. A result other than S_OK from
 			 // SimConnect makes the whole method report 0.
 			 return Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, Module1.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_SIM_FRAME, 1u, 0u, 0u, 0u) == Module1.S_OK ? (short)datasetcount : (short)0;
 		 }
@@ -349,9 +345,8 @@ namespace CppCLRWinformsProjekt {
 		 private unsafe void clearsubSet()
 		 {
 			 int i;
-			 int siz = SimRecSet._Mysize;
-			 Console.WriteLine("SIMRECSET size "+ Convert.ToString(siz));
-			 if(siz != 0) for (i = 0; i < SimRecSet._Mysize; i++)
+			 Console.WriteLine("SIMRECSET size "+ Convert.ToString(SimRecSet._Mysize));
+			 if(SimRecSet._Mysize != 0) for (i = 0; i < SimRecSet._Mysize; i++)
 				 {
 
 				Module1.SimConnect_ClearDataDefinition(Module1.hSimConnect, (uint)(SimRecSet[i].DefinitionId + 50));
@@ -385,15 +380,13 @@ namespace CppCLRWinformsProjekt {
 				 {
 
 
-					 System.Drawing.Color MyRGBColor = System.Drawing.Color.Green;
-					 textBox3.ForeColor = MyRGBColor;
+					 textBox3.ForeColor = System.Drawing.Color.Green;
 					 textBox3.Text = "SUBSCRIBED";
 					 // Only a successful resubscription clears the resubscribe flag and updates
 					 // the status. On failure the status text keeps its old value.
 					 resubscribe = 0;
-					 int dat = SimRecs._Mysize;
 					 // Shows active entries over total entries, for example "2/5".
-					 textBox1.Text = Convert.ToString(resubresult) + "/" + Convert.ToString(dat);
+					 textBox1.Text = Convert.ToString(resubresult) + "/" + Convert.ToString(SimRecs._Mysize);
 				 }
 
 			 }
@@ -411,8 +404,7 @@ namespace CppCLRWinformsProjekt {
 
 				if (resubresult != 0)
 				{
-					int dat = SimRecSet._Mysize;
-					textBox7.Text = Convert.ToString(resubresult) +"/" + Convert.ToString(dat);
+					textBox7.Text = Convert.ToString(resubresult) +"/" + Convert.ToString(SimRecSet._Mysize);
 					}
 			 }
 
@@ -625,18 +617,15 @@ namespace CppCLRWinformsProjekt {
 
 				load_SimRecs();
 
-					int si = SimRecs._Mysize;
-					Console.WriteLine("SimVars size " + Convert.ToString(si));
+					Console.WriteLine("SimVars size " + Convert.ToString(SimRecs._Mysize));
 
 					// The set subscription is renewed right after loading, but the read
 					// subscription is not. It starts only when button3 is pressed, which is why
 					// the counter shows "0/n".
 					update_SimVarSetsubscription();
 					load_SimRecs_Settable();
-					int dat = SimRecs._Mysize;
-							textBox1.Text = "0/" + Convert.ToString(dat);
-							int size_simvarSet = SimRecSet._Mysize;
-							textBox7.Text = Convert.ToString(size_simvarSet);
+							textBox1.Text = "0/" + Convert.ToString(SimRecs._Mysize);
+							textBox7.Text = Convert.ToString(SimRecSet._Mysize);
 
 			  }
 
@@ -724,12 +713,10 @@ namespace CppCLRWinformsProjekt {
 				  load_SimRadio();
 
 
-						  int si = SimRadioStations._Mysize;
-						  Console.WriteLine("SimRadio size " + Convert.ToString(si));
+						  Console.WriteLine("SimRadio size " + Convert.ToString(SimRadioStations._Mysize));
 
 
-						  int rad = SimRadioStations._Mysize;
-						  textBox11.Text = Convert.ToString(rad);
+						  textBox11.Text = Convert.ToString(SimRadioStations._Mysize);
 
 
 
@@ -762,13 +749,11 @@ namespace CppCLRWinformsProjekt {
 				  }
 
 				  load_SimVoices();
-				  int si = SimVoice._Mysize;
-				  Console.WriteLine("SimVoice size " + Convert.ToString(si));
+				  Console.WriteLine("SimVoice size " + Convert.ToString(SimVoice._Mysize));
 			  }
 			  // The count is refreshed even when the dialog was cancelled, and then it shows the
 			  // list that was already loaded.
-			  int soundiitit = SimVoice._Mysize;
-						  textBox6.Text = Convert.ToString(soundiitit);
+						  textBox6.Text = Convert.ToString(SimVoice._Mysize);
 
 
 
