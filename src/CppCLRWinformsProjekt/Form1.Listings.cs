@@ -122,14 +122,14 @@ namespace CppCLRWinformsProjekt
 				for (int i = 0; i < FileLines.Length; i++)
 				{
 					char[] chars1 = { ',' };
-					string[] success = FileLines[i].Split(chars1);
+					string[] splitted = FileLines[i].Split(chars1);
 
 					bool found = false;
 					int j = 0; //index where match is found
 					for (int n = 0; n < search.Length; n++)
 					{
 						char[] chars = { ':' };
-						string[] tokens = success[0].Split(chars);
+						string[] tokens = splitted[0].Split(chars);
 						// This is a case-insensitive substring search over the whole category
 						// file, so a short name can match inside a longer event name. An empty
 						// name would match anywhere, so it matches nothing.
@@ -142,11 +142,11 @@ namespace CppCLRWinformsProjekt
 					}//end for
 					//we can have either control by value or no value or control + parameter(value) expected
 
-					if (success.Length == 2)
+					if (splitted.Length == 2)
 					{
 						// Params is searched the same way, so x is the character offset of the
 						// first match, not a line number.
-						int x = Params.IndexOf(success[1], 0, Params.Length, StringComparison.OrdinalIgnoreCase); //look for the string
+						int x = Params.IndexOf(splitted[1], 0, Params.Length, StringComparison.OrdinalIgnoreCase); //look for the string
 						//strings start at 0. We need to get rid of 0 position since used otherwise.
 						x += 1;
 
@@ -158,8 +158,8 @@ namespace CppCLRWinformsProjekt
 							// message.
 							if (i < 100)
 							{
-								Console.WriteLine("SIMEVENT : " + success[0]);
-								SimEventRequest r1 = new SimEventRequest(success[0].Trim(), x, i, j);
+								Console.WriteLine("SIMEVENT : " + splitted[0]);
+								SimEventRequest r1 = new SimEventRequest(splitted[0].Trim(), x, i, j);
 								SimEvents.insert_n(SimEvents._Mysize, 1, r1);
 							}
 						}
@@ -171,7 +171,7 @@ namespace CppCLRWinformsProjekt
 						}
 					}
 					else
-						if (success.Length < 2)
+						if (splitted.Length < 2)
 						{
 							// More than two comma-separated fields matches neither branch and the
 							// line is skipped without a message.
@@ -179,8 +179,8 @@ namespace CppCLRWinformsProjekt
 							{
 								if (i < 100)
 								{
-									Console.WriteLine("SIMEVENT : " + success[0]);
-									SimEventRequest r2 = new SimEventRequest(success[0].Trim(), i, j);
+									Console.WriteLine("SIMEVENT : " + splitted[0]);
+									SimEventRequest r2 = new SimEventRequest(splitted[0].Trim(), i, j);
 									SimEvents.insert_n(SimEvents._Mysize, 1, r2);
 								}
 							}

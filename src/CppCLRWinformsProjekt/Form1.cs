@@ -449,7 +449,6 @@ namespace CppCLRWinformsProjekt {
 				string file_name = openFileDialog1.FileName;
 
 				string search_text_Lights = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Lights.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
@@ -458,7 +457,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Aircraft = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Aircraft.var"), FileMode.Open, FileAccess.Read),
 					System.Text.Encoding.UTF8);
@@ -467,7 +465,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Autopilot = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Autopilot.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
@@ -476,7 +473,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Avionics = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Avionics.var"), FileMode.Open, FileAccess.Read),
 					System.Text.Encoding.UTF8);
@@ -485,7 +481,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Instruments = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Instruments.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
@@ -494,7 +489,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Fuel = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Fuel.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
@@ -503,7 +497,6 @@ namespace CppCLRWinformsProjekt {
 				}
 
 				string search_text_Misc = "";
-				for (int q = 0; q < 1; q++)
 				{
 					StreamReader SRDT = new StreamReader(new FileStream(Path.GetFullPath(Environment.CurrentDirectory + "/Data/Variable_List/Misc.var"),
 					FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8);
