@@ -50,9 +50,6 @@ namespace CppCLRWinformsProjekt {
 		 private void dataGridView19_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView19.Columns["dataGridViewButtonColumn7"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView19.CurrentCell;
-
 				 Console.WriteLine("Speaking ");
 				 // The ID column of the current row picks the entry by index. CurrentRow is the
 				 // clicked row, because clicking a cell makes it current first.
@@ -62,9 +59,6 @@ namespace CppCLRWinformsProjekt {
 		 private void dataGridView23_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView23.Columns["dataGridViewButtonColumn9"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView23.CurrentCell;
-
 				 Console.WriteLine("Tuning Station ");
 				 SimRadioStations[Convert.ToInt16(dataGridView23.CurrentRow.Cells["dataGridViewTextBoxColumn41"].Value)].Play();
 			 }
@@ -73,56 +67,42 @@ namespace CppCLRWinformsProjekt {
 		 private void dataGridView8_CellContentClick_1(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView8.Columns["dataGridViewTextBoxColumn8"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView8.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView8.CurrentRow.Cells["dataGridViewTextBoxColumn6"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView9_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView9.Columns["dataGridViewButtonColumn1"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView9.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView9.CurrentRow.Cells["dataGridViewTextBoxColumn9"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView10_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView10.Columns["dataGridViewButtonColumn2"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView10.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView10.CurrentRow.Cells["dataGridViewTextBoxColumn11"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView11_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView11.Columns["dataGridViewButtonColumn3"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView11.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView11.CurrentRow.Cells["dataGridViewTextBoxColumn13"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView12_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView12.Columns["dataGridViewButtonColumn4"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView12.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView12.CurrentRow.Cells["dataGridViewTextBoxColumn15"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView13_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView13.Columns["dataGridViewButtonColumn5"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView13.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView13.CurrentRow.Cells["dataGridViewTextBoxColumn17"].Value)].fire();
 			 }
 		 }
 		 private void dataGridView15_CellContentClick(object sender, DataGridViewCellEventArgs e) {
 			 if (e.ColumnIndex == dataGridView15.Columns["dataGridViewButtonColumn6"].Index && e.RowIndex >= 0)
 			 {
-				 DataGridViewButtonCell buttonCell =
-					 (DataGridViewButtonCell)dataGridView15.CurrentCell;
 				 SimEvents[Convert.ToInt16(dataGridView15.CurrentRow.Cells["dataGridViewTextBoxColumn21"].Value)].fire();
 			 }
 		 }
