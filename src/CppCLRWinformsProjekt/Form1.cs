@@ -264,9 +264,9 @@ namespace CppCLRWinformsProjekt {
 			 }
 
 
-			 // One request with ID 0 on the user object covers definition 0 and updates
-			 // every simulation frame; flag 1 asks only for changed data. A result other than S_OK from
-			 // SimConnect makes the whole method report 0.
+			 // One request with ID 0 on the user object covers definition 0 and updates every
+			 // simulation frame; flag 1 asks only for changed data. A result other than S_OK
+			 // from SimConnect makes the whole method report 0.
 			 return Module1.SimConnect_RequestDataOnSimObject(Module1.hSimConnect, 0u, 0u, Module1.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SIMCONNECT_PERIOD_SIM_FRAME, 1u, 0u, 0u, 0u) == Module1.S_OK ? (short)datasetcount : (short)0;
 		 }
 
